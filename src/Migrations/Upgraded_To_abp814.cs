@@ -1,0 +1,19 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Zaltavan.FM.EntityFrameworkCore;
+
+#nullable disable
+
+namespace Zaltavan.FM.Migrations;
+
+[DbContext(typeof(FMDbContext))]
+[Migration("20240624142716_Upgraded_To_abp8.1.4")]
+public partial class Upgraded_To_abp814 : Migration
+{
+    /// <summary>
+    /// Empty migration: no Up or Down override, so applying or reverting it changes no schema.
+    /// </summary>
+    public Upgraded_To_abp814()
+    {
+    }
+}

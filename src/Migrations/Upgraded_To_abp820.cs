@@ -1,0 +1,35 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Zaltavan.FM.Migrations
+{
+    /// <inheritdoc />
+    [Microsoft.EntityFrameworkCore.Infrastructure.DbContext(typeof(Zaltavan.FM.EntityFrameworkCore.FMDbContext))]
+    [Microsoft.EntityFrameworkCore.Migrations.Migration("20240708092331_Upgraded_To_abp8.2.0")]
+    public partial class Upgraded_To_abp820 : Microsoft.EntityFrameworkCore.Migrations.Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        {
+            // Dropping the column discards any stored flag icon values; reverting through Down
+            // restores the column but not its data, so every row comes back with FlagIcon null.
+            migrationBuilder.DropColumn(
+                name: "FlagIcon",
+                table: "FMLanguages");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        {
+            // Nullable so existing language rows can receive the column without a default; type
+            // and maxLength both say 48 and should stay in step.
+            migrationBuilder.AddColumn<string>(
+                name: "FlagIcon",
+                table: "FMLanguages",
+                type: "nvarchar(48)",
+                maxLength: 48,
+                nullable: true);
+        }
+    }
+}

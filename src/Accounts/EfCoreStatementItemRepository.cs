@@ -9,7 +9,6 @@ using Zaltavan.FM.Payments;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
-using Volo.Abp.Linq;
 
 namespace Zaltavan.FM.Accounts;
 

@@ -85,6 +85,23 @@ public partial class EfCoreAccountBookChargeItemMappingRepository : EfCoreReposi
         return await query.PageBy(skipCount, maxResultCount).ToListAsync(cancellationToken);
     }
 
+    protected virtual async Task<IQueryable<AccountBookChargeItemMappingWithNavigationProperties>> GetQueryForNavigationPropertiesAsync()
+    {
+        // Left joins, as in the sibling repositories: a mapping is listed even when its account book
+        // or charge item is missing, with that property null.
+        return from accountBookChargeItemMapping in (await GetDbSetAsync())
+               join accountBook in (await GetDbContextAsync()).Set<AccountBook>() on accountBookChargeItemMapping.AccountBookId equals accountBook.Id into accountBooks
+               from accountBook in accountBooks.DefaultIfEmpty()
+               join chargeItem in (await GetDbContextAsync()).Set<ChargeItem>() on accountBookChargeItemMapping.ChargeItemId equals chargeItem.Id into chargeItems
+               from chargeItem in chargeItems.DefaultIfEmpty()
+               select new AccountBookChargeItemMappingWithNavigationProperties
+               {
+                   AccountBookChargeItemMapping = accountBookChargeItemMapping,
+                   AccountBook = accountBook,
+                   ChargeItem = chargeItem
+               };
+    }
+
     /// <summary>
     /// Filter over the mapping with its account book and charge item. The free text is matched as a
     /// substring against six charge item text fields, any one of which may match.

@@ -1,9 +1,20 @@
 using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Zaltavan.FM.EntityFrameworkCore;
+
+#nullable disable
 
 namespace Zaltavan.FM.Migrations
 {
+    /// <inheritdoc />
+    [DbContext(typeof(FMDbContext))]
+    [Migration("20201205163325_Initial")]
     public partial class Initial : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+
         /// <summary>
         /// Reverses the initial schema by dropping every table it created. Each table, with its
         /// data, is removed with no backup, so running this down to an empty database loses all

@@ -11,5 +11,8 @@ namespace Zaltavan.FM.Migrations
     [Migration("20220826105523_Upgraded_To_abp5.3.4")]
     public partial class Upgraded_To_abp534 : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

@@ -10,6 +10,10 @@ namespace Zaltavan.FM.Migrations;
 [Migration("20230227180201_Upgraded_To_abp7.0.3")]
 public partial class Upgraded_To_abp703 : Migration
 {
+    protected override void Up(MigrationBuilder migrationBuilder)
+    {
+    }
+
     /// <summary>
     /// Reverses the framework upgrade by removing its feature, localization and data-privacy tables
     /// and the home-page flag; any rows stored in them are lost.

@@ -11,9 +11,13 @@ namespace Zaltavan.FM.Migrations;
 public partial class Upgraded_To_abp814 : Migration
 {
     /// <summary>
-    /// Empty migration: no Up or Down override, so applying or reverting it changes no schema.
+    /// Empty migration: its Up changes no schema, and with no Down override it cannot be reverted.
     /// </summary>
     public Upgraded_To_abp814()
+    {
+    }
+
+    protected override void Up(MigrationBuilder migrationBuilder)
     {
     }
 }

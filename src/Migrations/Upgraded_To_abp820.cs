@@ -1,4 +1,6 @@
+using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
+using Zaltavan.FM.EntityFrameworkCore;
 
 #nullable disable
 

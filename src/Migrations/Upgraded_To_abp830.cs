@@ -8,8 +8,15 @@ using Zaltavan.FM.EntityFrameworkCore;
 
 namespace Zaltavan.FM.Migrations
 {
+    [DbContext(typeof(FMDbContext))]
+    [Migration("20240905120000_Upgraded_To_abp8.3.0")]
     public partial class Upgraded_To_abp830 : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {

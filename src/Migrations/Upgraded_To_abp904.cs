@@ -12,5 +12,8 @@ namespace Zaltavan.FM.Migrations
     [Migration("20250203052901_Upgraded_To_abp9.0.4")]
     public partial class Upgraded_To_abp904 : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

@@ -1,11 +1,24 @@
 #nullable disable
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
+using Zaltavan.FM.EntityFrameworkCore;
 
 namespace Zaltavan.FM.Migrations.FMIdentityDb
 {
+    [DbContext(typeof(FMIdentityDbContext))]
+    [Migration("20210106173810_Initial")]
     public partial class Initial : Migration
     {
+        /// <summary>
+        /// Empty constructor; EF Core instantiates migrations through a parameterless constructor.
+        /// </summary>
+        public Initial() {}
+
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+
         /// <summary>
         /// Reverts the initial identity schema. The order matters on SQL Server: a table cannot be
         /// dropped while a foreign key in another table still references it. So every join and

@@ -1,9 +1,0 @@
-using Microsoft.EntityFrameworkCore.Migrations;
-
-namespace Zaltavan.FM.Migrations
-{
-    /// <inheritdoc />
-    public partial class Added_Attachment : Migration
-    {
-    }
-}

@@ -83,7 +83,6 @@ namespace Volo.Abp.EntityFrameworkCore
         /// <summary>Registers the repository for each of its interfaces, replacing a default repository.</summary>
         public void AddRepository<TEntity, TRepository>() where TRepository : class
         {
-            services.TryAddTransient<TRepository>();
             foreach (var serviceType in typeof(TRepository).GetInterfaces())
             {
                 services.Replace(ServiceDescriptor.Transient(serviceType, typeof(TRepository)));

@@ -58,15 +58,16 @@ public class DesignTimeTests
             "Initial", "Initial_FM_Entities", "Separate_Ids", "Upgraded_To_abp_v4.3.0-rc.1", "Upgraded_To_abp5.3.4",
             "Added_FileManagement", "Upgraded_To_abp7.0.3", "Upgraded_To_abp7.1.1", "Upgraded_To_abp7.3.0", "Added_Attachment",
             "Upgraded_To_abp8.1.4", "Upgraded_To_abp8.2.0", "Upgraded_To_abp8.3.0", "Upgraded_To_abp9.0.4", "Upgraded_To_abp9.3.4",
-            "Upgraded_To_abp10.0.0"
+            "Upgraded_To_abp10.0.0", "Added_FiscalYear_AccountBookRelation"
         }, migrations);
         var tables = new[]
         {
             "FMAccountBooks", "FMChargeCategories", "FMPaymentMethods", "FMStatements", "FMChargeItems", "FMStatementItems",
-            "FMAccountBookChargeItemMappings", "FMAttachments"
+            "FMAccountBookChargeItemMappings", "FMAttachments", "FMAccountBookRelations", "FMFiscalYears"
         }.Select(table => script.IndexOf($"CREATE TABLE [{table}]", StringComparison.Ordinal)).ToList();
         Assert.DoesNotContain(-1, tables);
         Assert.Equal(tables.Order(), tables);
+        Assert.False(context.Database.HasPendingModelChanges());
         Assert.Contains("20210106173810_Initial", new FMIdentityDbContextFactory().CreateDbContext([]).Database.GetMigrations());
     }
 }

@@ -14,5 +14,9 @@ namespace Zaltavan.FM.Migrations
         protected override void Up(MigrationBuilder migrationBuilder)
         {
         }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

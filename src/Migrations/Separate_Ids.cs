@@ -11,5 +11,9 @@ namespace Zaltavan.FM.Migrations
         protected override void Up(MigrationBuilder migrationBuilder)
         {
         }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

@@ -11,13 +11,17 @@ namespace Zaltavan.FM.Migrations;
 public partial class Upgraded_To_abp814 : Migration
 {
     /// <summary>
-    /// Empty migration: its Up changes no schema, and with no Down override it cannot be reverted.
+    /// Empty migration: empty Up and Down overrides, so applying or reverting it changes no schema.
     /// </summary>
     public Upgraded_To_abp814()
     {
     }
 
     protected override void Up(MigrationBuilder migrationBuilder)
+    {
+    }
+
+    protected override void Down(MigrationBuilder migrationBuilder)
     {
     }
 }

@@ -67,6 +67,7 @@ public class DesignTimeTests
         }.Select(table => script.IndexOf($"CREATE TABLE [{table}]", StringComparison.Ordinal)).ToList();
         Assert.DoesNotContain(-1, tables);
         Assert.Equal(tables.Order(), tables);
+        Assert.Contains("DROP TABLE [FMAccountBooks]", context.GetService<IMigrator>().GenerateScript(context.Database.GetMigrations().Last(), Migration.InitialDatabase));
         Assert.False(context.Database.HasPendingModelChanges());
         Assert.Contains("20210106173810_Initial", new FMIdentityDbContextFactory().CreateDbContext([]).Database.GetMigrations());
     }

@@ -9,7 +9,7 @@ namespace Zaltavan.FM.Migrations
     /// <inheritdoc />
     [DbContext(typeof(FMDbContext))]
     [Migration("20230502172626_Upgraded_To_abp7.1.1")]
-    public partial class UpgradedToabp711 : Migration
+    public partial class Upgraded_To_abp711 : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Zaltavan.FM.EntityFrameworkCore;
@@ -7,12 +8,12 @@ using Zaltavan.FM.EntityFrameworkCore;
 namespace Zaltavan.FM.Migrations
 {
     /// <inheritdoc />
-    [Microsoft.EntityFrameworkCore.Infrastructure.DbContext(typeof(Zaltavan.FM.EntityFrameworkCore.FMDbContext))]
-    [Microsoft.EntityFrameworkCore.Migrations.Migration("20240708092331_Upgraded_To_abp8.2.0")]
-    public partial class Upgraded_To_abp820 : Microsoft.EntityFrameworkCore.Migrations.Migration
+    [DbContext(typeof(FMDbContext))]
+    [Migration("20240708092331_Upgraded_To_abp8.2.0")]
+    public partial class Upgraded_To_abp820 : Migration
     {
         /// <inheritdoc />
-        protected override void Up(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Dropping the column discards any stored flag icon values; reverting through Down
             // restores the column but not its data, so every row comes back with FlagIcon null.
@@ -22,7 +23,7 @@ namespace Zaltavan.FM.Migrations
         }
 
         /// <inheritdoc />
-        protected override void Down(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        protected override void Down(MigrationBuilder migrationBuilder)
         {
             // Nullable so existing language rows can receive the column without a default; type
             // and maxLength both say 48 and should stay in step.

@@ -6,17 +6,13 @@ using Zaltavan.FM.EntityFrameworkCore;
 
 namespace Zaltavan.FM.Migrations;
 
+/// <summary>
+/// Empty migration: empty Up and Down overrides, so applying or reverting it changes no schema.
+/// </summary>
 [DbContext(typeof(FMDbContext))]
 [Migration("20240624142716_Upgraded_To_abp8.1.4")]
 public partial class Upgraded_To_abp814 : Migration
 {
-    /// <summary>
-    /// Empty migration: empty Up and Down overrides, so applying or reverting it changes no schema.
-    /// </summary>
-    public Upgraded_To_abp814()
-    {
-    }
-
     protected override void Up(MigrationBuilder migrationBuilder)
     {
     }

@@ -10,11 +10,6 @@ namespace Zaltavan.FM.Migrations.FMIdentityDb
     [Migration("20210106173810_Initial")]
     public partial class Initial : Migration
     {
-        /// <summary>
-        /// Empty constructor; EF Core instantiates migrations through a parameterless constructor.
-        /// </summary>
-        public Initial() {}
-
         protected override void Up(MigrationBuilder migrationBuilder)
         {
         }
